@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Map : MonoBehaviour
+{
+    public void ShowMap()
+    {
+        gameObject.SetActive(true);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Player : MonoBehaviour
+{
+    public int lifeCount;
+    public int gold;
+    public int score;
+}
