@@ -96,14 +96,13 @@ namespace UnityEngine.Purchasing
 
         public static ConfigurationBuilder Instance(StandardPurchasingModule module) => new ConfigurationBuilder();
 
-        public ConfigurationBuilder AddProduct(string id, ProductType type) => AddProduct(id, type, null);
+        public void AddProduct(string id, ProductType type) => AddProduct(id, type, null);
 
         /// <summary>The stand-in acts as the Google Play store: a product's id there is its store-specific id.</summary>
-        public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
+        public void AddProduct(string id, ProductType type, IDs storeIDs)
         {
             var storeId = storeIDs?.byStore.GetValueOrDefault(GooglePlay.Name) ?? id;
             products.all.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeId } });
-            return this;
         }
     }
 
