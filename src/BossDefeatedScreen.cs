@@ -93,8 +93,8 @@ public class BossDefeatedScreen : BaseScreen
 
         levelText.text = ScreenManager.Instance.gameScreen.levelText.text;
         scoreText.text = ScreenManager.Instance.gameScreen.score.text;
-        maxHealthButton.interactable = GameManager.Instance.player.lifeCount < GameManager.Instance.maxHealthCount && GameManager.Instance.player.gold >= 30;
-        maxHeathAndOneMoreButtonsByGold.interactable = GameManager.Instance.player.lifeCount < GameManager.Instance.maxHealthCount + 1 && GameManager.Instance.player.gold >=40;
+        maxHealthButton.interactable = GameManager.Instance.player.lifeCount < GameManager.Instance.maxHealthCount && GameManager.Instance.player.gold >= priceForMaxHealth;
+        maxHeathAndOneMoreButtonsByGold.interactable = GameManager.Instance.player.lifeCount < GameManager.Instance.maxHealthCount + 1 && GameManager.Instance.player.gold >= priceForMaxHealthAndOneMore;
         maxHeathAndOneMoreButtonsByVideo.interactable = GameManager.Instance.player.lifeCount < GameManager.Instance.maxHealthCount + 1;    
         goldText.text = GameManager.Instance.player.gold.ToString();
 
@@ -234,11 +234,14 @@ public class BossDefeatedScreen : BaseScreen
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
+                ScreenManager.Instance.blockScreen.SetActive(false);
+                onAdsShowingComplete = null;
                 ScreenManager.Instance.gameScreen.showPauseScreen = true;
                 break;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
                 ScreenManager.Instance.blockScreen.SetActive(false);
+                onAdsShowingComplete = null;
 
                 if (onAdsShowingFailed != null)
                 {

@@ -138,7 +138,7 @@ public class ContinueScreen : BaseScreen {
         levelSliderImage.fillAmount = GamePlayManager.Instance.progressPercent;
         levelSliderText.text = ScreenManager.Instance.gameScreen.levelText.text;
         goldText.text = GameManager.Instance.player.gold.ToString();
-        maxHealthButton.interactable = GameManager.Instance.player.gold >= 30;
+        maxHealthButton.interactable = GameManager.Instance.player.gold >= priceForContinue;
     }
 
     public override void Hide()
@@ -187,10 +187,14 @@ public class ContinueScreen : BaseScreen {
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
+                onAdsShowingComplete = null;
+                countdown = StartCoroutine(Countdown());
                 ScreenManager.Instance.gameScreen.showPauseScreen = true;
                 break;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
+                onAdsShowingComplete = null;
+                countdown = StartCoroutine(Countdown());
 
                 if (onAdsShowingFailed != null)
                 {

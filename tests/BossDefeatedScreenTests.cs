@@ -23,6 +23,7 @@ public class BossDefeatedScreenTests : SceneTest
     [Theory]
     [InlineData(ShowResult.Finished)]
     [InlineData(ShowResult.Failed)]
+    [InlineData(ShowResult.Skipped)]
     public void EverySecondBossScreenShowsAnAdBehindTheBlockScreen(ShowResult result)
     {
         Advertisement.result = result;
