@@ -113,7 +113,7 @@ public class BossDefeatedScreen : BaseScreen
 
         while (elapsedTime < timeForUpdateSlider)
         {
-            bossKilledSlider.fillAmount = Mathf.Lerp(startingPos, ((float)GameManager.Instance.killedBosses / (float)killedBossForFortuneWheel), elapsedTime / timeForUpdateSlider);
+            bossKilledSlider.fillAmount = Mathf.Lerp(startingPos, ((float)GameManager.Instance.killedBosses / killedBossForFortuneWheel), elapsedTime / timeForUpdateSlider);
             elapsedTime += Time.deltaTime;
             yield return null;
         }
